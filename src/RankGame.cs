@@ -11,7 +11,7 @@ public class RankGame : MonoBehaviour {
 	[SerializeField]private Text textNot;
 	[SerializeField]private Text textYes;
 	[SerializeField]private GameObject panelRank;
-	[SerializeField]private GameInput gameInput;
+	[SerializeField]private BoardInputManager gameInput;
 
 	private bool firstMessageSaid;
 	private bool firstMessageAnswer;
