@@ -146,9 +146,6 @@ public class BoardManager : Singleton<BoardManager>
         SetGameMode(GameGeneralManager.gameGeneralManager.selectedGameType);
         SetScreenType();
         SetSprites();
-        
-        // Integer division, so objects smaller than 32 px give a shake of 0.
-        shakeAmount = board.objectSize / 32;
 
 
         StartCoroutine(NewGame());
@@ -468,6 +465,9 @@ public class BoardManager : Singleton<BoardManager>
             board.AssignBoardPositions(gameCols, gameRows, Screen.height, Screen.width, true);
             ratio = (float)Screen.height / (float)Screen.width;
         }
+
+        // Integer division, so objects smaller than 32 px give a shake of 0.
+        shakeAmount = board.objectSize / 32;
 
         StartCoroutine(CreateBoardObjects());
 

@@ -331,6 +331,14 @@ public class MainUI : MonoBehaviour {
 	//Closes the setings panel, saving the settings
 	public void buttonOk() {
 		panelSettings.SetActive(false);
+		PlayerPrefs.SetInt("mainLanguage", GameGeneralManager.gameGeneralManager.inUseLanguageNumber);
+		PlayerPrefs.SetInt("secondLanguage", GameGeneralManager.gameGeneralManager.secondLanguageNumber);
+		PlayerPrefs.SetInt("secondLanguageActive", GameGeneralManager.gameGeneralManager.secondLanguageActive ? 1 : 0);
+		PlayerPrefs.SetInt("music", GameGeneralManager.gameGeneralManager.musicIsOn ? 1 : 0);
+		PlayerPrefs.SetInt("sound", GameGeneralManager.gameGeneralManager.soundIsOn ? 1 : 0);
+		PlayerPrefs.SetInt("special", GameGeneralManager.gameGeneralManager.specialIsOn ? 1 : 0);
+		PlayerPrefs.SetInt("hint", GameGeneralManager.gameGeneralManager.hintIsOn ? 1 : 0);
+		PlayerPrefs.SetInt("rotation", GameGeneralManager.gameGeneralManager.rotationIsOn ? 1 : 0);
 		PlayerPrefs.Save();
 	}
 

@@ -51,10 +51,13 @@ public class MatchTests
     }
 
     [Fact]
-    public void WrongTap_CostsASecond_FlipsTheWord_AndVibrates()
+    public void WrongTap_CostsASecond_FlipsTheWord_Vibrates_AndShakesTheCameraAndThePiece()
     {
         BoardManager board = Play.Match();
         int seat = Play.Seat(false);
+        Transform camera = Play.Find<Camera>().transform;
+        Transform piece = board.board.Seats[seat].obj.transform;
+        Vector3 cameraAt = camera.position, pieceAt = piece.position;
         float time = board.matchTimeR;
 
         Play.Tap(seat);
@@ -62,6 +65,12 @@ public class MatchTests
         Assert.Equal("vibrate", Engine.Events.Last());
         Assert.Contains("Flip", Play.Find<Animator>().triggers);
         Assert.True(board.board.Seats[seat].used);
+        Assert.NotEqual(cameraAt, camera.position);
+        Assert.NotEqual(pieceAt, piece.position);
+
+        Play.Do("wait 0.5");
+        Assert.Equal(cameraAt, camera.position);
+        Assert.Equal(pieceAt, piece.position);
     }
 
     [Fact]

@@ -78,6 +78,27 @@ public class MenuTests
     }
 
     [Fact]
+    public void Settings_ConfirmedWithOk_ComeBackAfterARestart()
+    {
+        Play.Start();
+        Play.Do("click no", "click settings", "click toggleMusic", "click toggleSound", "click toggleSpecial", "click toggleHint",
+            "click toggleScreenRotation", "click toggleSecondLanguage", "click learningNext", "click mainNext", "click ok");
+        Assert.Equal("Fácil", Play.Text("easy"));
+        Assert.False(Play.Shown("panelSettings"));
+
+        Play.Start(true);
+        GameGeneralManager settings = Play.Manager;
+        Assert.True(settings.musicIsOn && !settings.soundIsOn && !settings.specialIsOn && !settings.hintIsOn && settings.rotationIsOn && settings.secondLanguageActive);
+        Play.Do("rotate");
+        Assert.Equal(ScreenOrientation.LandscapeLeft, Screen.orientation);
+        Assert.Equal(new[] { SystemLanguage.Spanish, SystemLanguage.Spanish }, new[] { settings.inUseLanguage, settings.secondLanguage });
+        Assert.Equal("Fácil", Play.Text("easy"));
+        string screen = Play.Do("click settings", "show");
+        Assert.Contains("toggle toggleMusic: on", screen);
+        Assert.Contains("text LabelSelectionLearningLanguage: \"Spanish\"", screen);
+    }
+
+    [Fact]
     public void ChosenDifficulty_OpensItsBoard_AndIsRemembered()
     {
         Play.Start();
