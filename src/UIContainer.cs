@@ -12,11 +12,19 @@ public class UIContainer
 
     public static UIContainer Load(string path)
     {
+        return LoadXml<UIContainer>(path);
+    }
+
+    /// <summary>
+    /// Reads an XML document from Resources into T; WordsContainer loads its words the same way.
+    /// </summary>
+    public static T LoadXml<T>(string path) where T : class
+    {
         // The path is relative to a Resources folder and has no extension. If nothing is found,
         // the load returns null and reading the text throws.
         TextAsset _xml = Resources.Load<TextAsset>(path);
 
-        XmlSerializer serializer = new XmlSerializer(typeof(UIContainer));
+        XmlSerializer serializer = new XmlSerializer(typeof(T));
 
         StringReader reader = new StringReader(_xml.text);
 
@@ -26,10 +34,10 @@ public class UIContainer
         settings.DtdProcessing = DtdProcessing.Prohibit;
         settings.XmlResolver = null;
 
-        UIContainer collection;
+        T collection;
         using (XmlReader xmlReader = XmlReader.Create(reader, settings))
         {
-            collection = serializer.Deserialize(xmlReader) as UIContainer;
+            collection = serializer.Deserialize(xmlReader) as T;
         }
 
         reader.Close();
