@@ -131,6 +131,7 @@ public static class Program
     {
         StringBuilder screen = new StringBuilder();
         screen.AppendLine("scene " + Engine.CurrentScene + (Engine.CurrentScene == 0 ? " (menu)" : " (match)"));
+        if (Engine.CurrentScene == 0) screen.AppendLine("  difficulty " + GameGeneralManager.gameGeneralManager.selectedGameType);
         foreach (GameObject g in Live())
         {
             Text text = g.GetComponent<Text>();

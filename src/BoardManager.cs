@@ -346,6 +346,11 @@ public class BoardManager : Singleton<BoardManager>
         SceneManager.LoadScene(1);
     }
 
+    public void BackToMenu()
+    {
+        SceneManager.LoadScene(0);
+    }
+
     void SetScreenType()
     {
         // The pixels per column pick the sprite resolution. For example, 640 px wide across 3 easy

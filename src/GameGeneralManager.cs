@@ -30,6 +30,11 @@ public class GameGeneralManager : MonoBehaviour
 
     void Awake()
     {
+        if (gameGeneralManager != null)
+        {
+            Destroy(gameObject);
+            return;
+        }
         gameGeneralManager = this;
         DontDestroyOnLoad(gameObject);
         PlayGamesPlatform.Activate();
