@@ -7,30 +7,38 @@ using Xunit;
 public class MenuTests
 {
     [Fact]
-    public void GamesReportedSignedOut_AreQueued_AndSentWithTheIncrementAfterSignIn()
+    public void AMatchEndedSignedOut_IsQueued_AndSentFromTheMenuAfterSignIn()
     {
-        Play.Start();
-        Play.Do("click no");
-        PlayServicesReport.ReportGame(GameType.easy, 130);
-        PlayServicesReport.ReportGame(GameType.easy, 90);
+        Play.Match("easy", "click settings", "click toggleSecondLanguage", "click ok");
+        Play.Tap(Play.Seat(true));
+        Play.Do("wait 61");
         GameData data = Play.Manager.gameData;
         PlayGamesPlatform service = PlayGamesPlatform.Instance;
-        Assert.Equal(new[] { 130, 90 }, data.Matches.Select(m => m.score));
-        Assert.Equal(2, data.gamesOmnicientToReport);
+        Assert.Equal(new[] { 1 }, data.Matches.Select(m => m.score));
+        Assert.Equal(1, data.gamesOmnicientToReport);
         Assert.Empty(service.Unlocked);
+
+        Play.Do("click menu");
+        Assert.Equal(0, Engine.CurrentScene);
+        Assert.Single(Engine.Scene, g => g.GetComponent<GameGeneralManager>() != null);
+        Assert.Same(data, Play.Manager.gameData);
+        Assert.Equal(GameType.easy, Play.Manager.selectedGameType);
+        Assert.False(Play.Shown("panelPlayServices"));
 
         Play.Do("click leaderboard");
         Assert.Equal("Signing in...", Play.Text("textMessage"));
-        Assert.Equal(130, service.BestScores["LEADERBOARD_EASY_ID"]);
-        Assert.Equal(new[] { "ACHIEVEMENT_GOOD_EYE_ID", "ACHIEVEMENT_MONOCULAR_ID" }, service.Unlocked.OrderBy(a => a));
-        Assert.Equal(2, service.Increments["ACHIEVEMENT_OMNISCIENT_ID"]);
-        Assert.True(data.monocularReported && data.goodEyeReported);
+        Assert.Equal(1, service.BestScores["LEADERBOARD_EASY_ID"]);
+        Assert.Equal(new[] { "ACHIEVEMENT_POLYGLOT_ID" }, service.Unlocked);
+        Assert.Equal(1, service.Increments["ACHIEVEMENT_OMNISCIENT_ID"]);
+        Assert.True(data.polyglotReported);
         Assert.Equal(0, data.gamesOmnicientToReport);
         Assert.All(data.Matches, m => Assert.True(m.publish && !m.used));
-        Assert.Equal("Play Games leaderboards: LEADERBOARD_EASY_ID 130", Engine.Events.Last());
+        Assert.Equal("Play Games leaderboards: LEADERBOARD_EASY_ID 1", Engine.Events.Last());
 
         Play.Do("click achievements");
         Assert.StartsWith("Play Games achievements: ", Engine.Events.Last());
+        Play.Do("click play", "wait 3.7");
+        Assert.True(Play.Board.gameHasStarted);
     }
 
     [Fact]
