@@ -97,6 +97,9 @@ public class MainUI : MonoBehaviour {
 				PlayerPrefs.SetInt("hint", 1);
 				GameGeneralManager.gameGeneralManager.hintIsOn = true;
 
+				PlayerPrefs.SetInt("rotation", AndroidRotationLockUtil.AllowAutorotation() ? 1 : 0);
+				GameGeneralManager.gameGeneralManager.SetRotation(PlayerPrefs.GetInt("rotation") == 1);
+
 				PlayerPrefs.SetInt("gamesPlayed", 0);
 				GameGeneralManager.gameGeneralManager.gamesPlayed = 0;
 

@@ -180,7 +180,7 @@ public class MatchTests
     [InlineData(true)]
     public void TurningTheDevice_LaysTheBoardOutAgain_OnlyWithRotationOn(bool rotationOn)
     {
-        BoardManager board = Play.Match("easy", rotationOn ? new[] { "click settings", "click toggleScreenRotation", "click ok" } : new string[0]);
+        BoardManager board = Play.Match("easy", rotationOn ? new string[0] : new[] { "click settings", "click toggleScreenRotation", "click ok" });
         Assert.Equal(new[] { -228f, 246, 228, -438 }, Positions(board, 0, 11));
         Play.Do("rotate");
         Assert.Equal(rotationOn ? ScreenOrientation.LandscapeLeft : ScreenOrientation.Portrait, Screen.orientation);

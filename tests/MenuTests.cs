@@ -96,9 +96,9 @@ public class MenuTests
 
         Play.Start(true);
         GameGeneralManager settings = Play.Manager;
-        Assert.True(settings.musicIsOn && !settings.soundIsOn && !settings.specialIsOn && !settings.hintIsOn && settings.rotationIsOn && settings.secondLanguageActive);
+        Assert.True(settings.musicIsOn && !settings.soundIsOn && !settings.specialIsOn && !settings.hintIsOn && !settings.rotationIsOn && settings.secondLanguageActive);
         Play.Do("rotate");
-        Assert.Equal(ScreenOrientation.LandscapeLeft, Screen.orientation);
+        Assert.Equal(ScreenOrientation.Portrait, Screen.orientation);
         Assert.Equal(new[] { SystemLanguage.Spanish, SystemLanguage.Spanish }, new[] { settings.inUseLanguage, settings.secondLanguage });
         Assert.Equal("Fácil", Play.Text("easy"));
         string screen = Play.Do("click settings", "show");
