@@ -367,6 +367,7 @@ public class BoardManager : Singleton<BoardManager>
         {
             spriteSheet = true;
             spriteSheetDir = "objects64sheet";
+            spriteDir = "objects64/";
             svgObjectsPxFileSize = 64;
         }
         else if (sizeOfThisScreen < 128)
@@ -663,6 +664,7 @@ public class BoardManager : Singleton<BoardManager>
             {
                 spriteObjects.Add(new SpriteObject(pendingRequests[i].objectNumber, (Sprite)pendingRequests[i].Request.asset));
                 pendingRequests.Remove(pendingRequests[i]);
+                i--;
             }
 
         }
