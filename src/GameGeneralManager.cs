@@ -82,5 +82,6 @@ public class GameGeneralManager : MonoBehaviour
         }
         gameData.Matches[slot] = match;
         gameData.matchesToReport = true;
+        gameData.toReport = true;
     }
 }

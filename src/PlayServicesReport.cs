@@ -173,6 +173,7 @@ public static class PlayServicesReport {
 		((GooglePlayGames.PlayGamesPlatform)Social.Active).IncrementAchievement("ACHIEVEMENT_OMNISCIENT_ID", 1, (bool success) => {
 			if (!success) {
 				GameGeneralManager.gameGeneralManager.gameData.gamesOmnicientToReport++;
+				GameGeneralManager.gameGeneralManager.gameData.toReport = true;
 			}
 		});
 	}
