@@ -687,10 +687,10 @@ public class BoardManager : Singleton<BoardManager>
     {
         public int objectNumberSprite;
         public Sprite objectSprite;
-        public SpriteObject(int gwe, Sprite wer) : this()
+        public SpriteObject(int number, Sprite sprite) : this()
         {
-            objectNumberSprite = gwe;
-            objectSprite = wer;
+            objectNumberSprite = number;
+            objectSprite = sprite;
         }
     }
 
@@ -698,10 +698,10 @@ public class BoardManager : Singleton<BoardManager>
     {
         public int objectNumber;
         public ResourceRequest Request;
-        public PendingRequests(int gre, ResourceRequest klg) : this()
+        public PendingRequests(int number, ResourceRequest request) : this()
         {
-            objectNumber = gre;
-            Request = klg;
+            objectNumber = number;
+            Request = request;
         }
     }
     public void SpawnObject()
