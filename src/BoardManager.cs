@@ -530,15 +530,14 @@ public class BoardManager : Singleton<BoardManager>
         {
             if (board.Seats[i].obj == null)
             {
-                int numForLooper = i;
-                GameObject thisObject = Instantiate(Prefab, new Vector3(board.Seats[numForLooper].pos.x, board.Seats[numForLooper].pos.y, 0), Quaternion.identity);
-                board.Seats[numForLooper].obj = thisObject.transform.GetChild(0).GetComponent<BoardObject>();
-                board.Seats[numForLooper].obj.Initialize(numForLooper, svgObjectsPxFileSize);
+                GameObject thisObject = Instantiate(Prefab, new Vector3(board.Seats[i].pos.x, board.Seats[i].pos.y, 0), Quaternion.identity);
+                board.Seats[i].obj = thisObject.transform.GetChild(0).GetComponent<BoardObject>();
+                board.Seats[i].obj.Initialize(i, svgObjectsPxFileSize);
 
-                board.Seats[numForLooper].used = false;
-                board.Seats[numForLooper].special = false;
-                board.Seats[numForLooper].transition = false;
-                board.Seats[numForLooper].obj.gameObject.transform.parent.gameObject.SetActive(false);
+                board.Seats[i].used = false;
+                board.Seats[i].special = false;
+                board.Seats[i].transition = false;
+                board.Seats[i].obj.gameObject.transform.parent.gameObject.SetActive(false);
             }
         }
 
@@ -612,9 +611,6 @@ public class BoardManager : Singleton<BoardManager>
 
     SpriteObject SyncLoadSprite(int SpriteNumber)
     {
-        SpriteObject AuxSpriteObject;
-        AuxSpriteObject.objectNumberSprite = SpriteNumber;
-        AuxSpriteObject.objectSprite = Resources.Load<Sprite>(spriteDir + SpriteNumber.ToString());
         return new SpriteObject(SpriteNumber, Resources.Load<Sprite>(spriteDir + SpriteNumber.ToString()));
     }
 

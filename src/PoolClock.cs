@@ -16,7 +16,7 @@ public class PoolClock : MonoBehaviour {
 	{
 		pooledObjects = new List<GameObject> ();
 		for (int i = 0; i < pooledAmount; i++) {
-			GameObject obj = (GameObject)Instantiate (pooledObject);
+			GameObject obj = Instantiate (pooledObject);
 			obj.SetActive (false);
 			pooledObjects.Add (obj);
 		}
@@ -31,7 +31,7 @@ public class PoolClock : MonoBehaviour {
 				return pooledObjects[i];
 			}
 		}
-		GameObject obj = (GameObject)Instantiate (pooledObject);
+		GameObject obj = Instantiate (pooledObject);
 		pooledObjects.Add(obj);
 		return obj;
 	}
