@@ -37,7 +37,7 @@ public static class PlayServicesReport {
 		}
 
 		//binocular
-		if (gameType == GameType.medium && puntaje > 100 && !GameGeneralManager.gameGeneralManager.gameData.binocularReported) {
+		if (gameType == GameType.medium && puntaje > scoreBinocular && !GameGeneralManager.gameGeneralManager.gameData.binocularReported) {
 			GameGeneralManager.gameGeneralManager.gameData.binocular = true;
 			if (connected)
 				ReportBinocular ();
@@ -51,7 +51,7 @@ public static class PlayServicesReport {
 		}
 
 		//goodEye
-		if (puntaje > 100 && !GameGeneralManager.gameGeneralManager.gameData.goodEyeReported) {
+		if (puntaje > scoreGoodEye && !GameGeneralManager.gameGeneralManager.gameData.goodEyeReported) {
 			GameGeneralManager.gameGeneralManager.gameData.goodEye = true;
 			if (connected)
 				ReportGoodEye ();
